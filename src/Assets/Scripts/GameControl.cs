@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using System;
-using UnityEngine.Purchasing;
 
 [Serializable]
 public class GameControl : MonoBehaviour {

@@ -1,0 +1,4 @@
+[System.Serializable]
+public class MissionLangugage {
+	public UnityEngine.TextAsset[] missionTexts;
+}
