@@ -23,6 +23,7 @@ public static class Scenes
         Assets = Path.Combine(dir, "src", "Assets");
         Application.dataPath = Assets;
         Application.streamingAssetsPath = Path.Combine(Assets, "StreamingAssets");
+        Input.acceleration = new Vector3(0, -0.7071f, -0.7071f);   // the phone held as the game calibrates it
         Host.SceneBuilder = Build;
         Host.ResourceLoader = path => path.StartsWith("Missions/") ? Missions.Build(path.Substring(9)) : null;
     }
@@ -150,6 +151,7 @@ public static class Scenes
                 f.SetValue(mb, a);
             }
             else if (v == null && (IsBlank(t) || IsAsset(t))) f.SetValue(mb, Make(t, f.Name));
+            if (f.Name.StartsWith("dialog") && f.GetValue(mb) is Transform dialog) dialog.gameObject.SetActive(false);   // dialogs start hidden
         }
     }
 

@@ -33,4 +33,30 @@ public static class Play
         Host.Frame();
         return (MenuControl)Object.FindObjectOfType(typeof(MenuControl));
     }
+
+    // runs the frames of the fade until the mission scene has loaded, and its first frame
+    public static GameControl Scene2()
+    {
+        for (int i = 0; i < 400 && Host.scene != 2; i++) Host.Frame();
+        Host.Frame();
+        return (GameControl)Object.FindObjectOfType(typeof(GameControl));
+    }
+
+    // a campaign's mission started from the menu as the player does: campaigns, the campaign, the mission, start
+    public static GameControl Mission(int campaign, int mission)
+    {
+        MenuControl menu = Menu();
+        GameData.gameSave.campaignSave[campaign].missionState[mission] = 0;
+        menu.ButtonCampaigns();
+        menu.ButtonCampaign(campaign);
+        menu.missionID[campaign] = mission;
+        menu.ButtonMission();
+        menu.ButtonStart();
+        return Scene2();
+    }
+
+    public static void Until(Func<bool> done, int max = 3000)
+    {
+        for (int i = 0; i < max && !done(); i++) Host.Frame();
+    }
 }

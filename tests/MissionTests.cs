@@ -1,0 +1,193 @@
+using UnityEngine;
+using Xunit;
+
+public class MissionTests
+{
+    [Fact]
+    public void AMissionLoadsWithTheChosenPlaneSkyAndSpecs()
+    {
+        Play.Fresh();
+        MenuControl menu = Play.Menu();
+        GameData.gameSave.planeSave[2].state = 1;
+        GameData.gameSave.planeSave[2].upgradeStage[2] = 3;
+        menu.ButtonSurvival(10);
+        menu.ToggleSky(2);
+        menu.ButtonScene(1);
+        menu.ButtonRight();
+        menu.ButtonStart();
+        GameControl game = Play.Scene2();
+
+        Assert.Equal("Plane2(Clone)", game.player.name);
+        Assert.Equal(game.skies[2].fogColor, RenderSettings.fogColor);
+        float armour = GameData.planeData[2].spec[2] + 3 * GameData.planeData[2].plus[2];
+        Assert.Equal(armour, game.playerSpec[2], 4);
+        Assert.Equal(100 + 300 * armour, game.player.fullblood, 2);
+        Assert.Equal(game.player.fullblood, game.player.blood);
+        Assert.Equal(0, game.player.sec_weapon);
+    }
+
+    [Fact]
+    public void FlyingToTheWaypointWinsTheMission()
+    {
+        Play.Fresh();
+        GameControl game = Play.Mission(0, 9);
+        long funds = GameData.gameSave.funds;
+        Play.Until(() => game.gameState == 3);
+
+        Assert.Equal(3, game.gameState);
+        Assert.True(game.canvasResult.gameObject.activeSelf);
+        MissionData data = GameData.campaignData[0].missionData[9];
+        long bonus = (long)(data.bonusMul * data.rewardFund);
+        Assert.Equal(funds + data.rewardFund + bonus, GameData.gameSave.funds);
+        Assert.Equal(1, GameData.gameSave.campaignSave[0].missionState[9]);
+        Assert.Equal(1, GameData.gameSave.sceneUnlock[1]);
+        Assert.Equal(1, PlayerPrefs.GetInt("MissionPassed"));
+        Assert.Equal(1, GameData.gameSave.missionCompletes);
+        GameData.LoadGame();
+        Assert.Equal(1, GameData.gameSave.campaignSave[0].missionState[9]);
+
+        game.UIFinish();
+        MenuControl menu = (MenuControl)Object.FindObjectOfType(typeof(MenuControl));
+        Play.Frames(2);
+        menu = (MenuControl)Object.FindObjectOfType(typeof(MenuControl));
+        Assert.Equal(10, menu.menuID);
+        Assert.True(menu.rewardState > 0);
+        Play.Until(() => menu.rewardState == 0 || menu.dialog.gameObject.activeSelf, 600);
+        Assert.True(menu.imageCompleted.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void PassingAMissionOpensTheNext()
+    {
+        Play.Fresh();
+        GameControl game = Play.Mission(0, 0);
+        Play.Until(() => game.gameState == 3);
+        Assert.Equal(0, GameData.gameSave.campaignSave[0].missionState[1]);
+        Assert.Equal(0, GameData.gameSave.sceneUnlock[1]);
+    }
+
+    [Fact]
+    public void WithoutThrottleItStallsAndCrashes()
+    {
+        Play.Fresh();
+        GameControl game = Play.Mission(0, 0);
+        game.ui_throttle.value = 0;
+        Play.Until(() => game.player.knots < 60);
+        Play.Frames(5);
+        Assert.True(game.ui_stall.gameObject.activeSelf);
+        Play.Until(() => game.gameState == 4);
+
+        Assert.True(game.player.isDead);
+        Assert.True(game.canvasDead.gameObject.activeSelf);
+        Assert.Equal(game.gameText.tarrDynamic[0], game.ui_reason.text);
+        Assert.Equal(1, GameData.gameSave.missionFails);
+        Assert.Equal(1, GameData.gameSave.totalDeath);
+    }
+
+    [Fact]
+    public void TheGearGoesUpAndDown()
+    {
+        Play.Fresh();
+        GameControl game = Play.Mission(0, 0);
+        Assert.Equal(1, game.player.gearState);
+        game.UIGear();
+        Play.Frames(1);
+        Assert.Equal(2, game.player.gearState);
+        Play.Frames(30);
+        Assert.Equal(0, game.player.gearState);
+        Assert.Same(game.ui_gearIcon[0], game.ui_gear.sprite);
+        game.UIGear();
+        Play.Frames(31);
+        Assert.Equal(1, game.player.gearState);
+        Assert.Same(game.ui_gearIcon[1], game.ui_gear.sprite);
+    }
+
+    [Fact]
+    public void PauseResumeAndAbortBackToTheMenu()
+    {
+        Play.Fresh();
+        GameControl game = Play.Mission(0, 0);
+        game.PauseGame();
+        Vector3 at = game.player.transform.position;
+        Play.Frames(10);
+        Assert.Equal(10, game.gameState);
+        Assert.True(game.canvasPause.gameObject.activeSelf);
+        Assert.Equal(at, game.player.transform.position);
+
+        game.ResumeGame();
+        Play.Frames(10);
+        Assert.Equal(2, game.gameState);
+        Assert.NotEqual(at, game.player.transform.position);
+
+        game.PauseGame();
+        game.AbortGame();
+        Play.Frames(1);
+        Assert.Equal(1, Host.scene);
+        MenuControl menu = (MenuControl)Object.FindObjectOfType(typeof(MenuControl));
+        Assert.Equal(10, menu.menuID);
+        Assert.True(menu.canvasMission.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void RetryCostsFuelAndAsksForFuelWhenShort()
+    {
+        Play.Fresh();
+        GameControl game = Play.Mission(0, 0);
+        game.MissionFailOut();
+        int fuel = GameData.gameSave.fuel;
+        game.UIRetry();
+        Assert.Equal(fuel - game.fuelcost, GameData.gameSave.fuel);
+        game = Play.Scene2();
+        Assert.Equal(2, game.gameState);
+
+        game.MissionFailOut();
+        GameData.gameSave.fuel = 1;
+        game.UIRetry();
+        Assert.True(game.dialog.gameObject.activeSelf);
+        Assert.True(game.buttonDialFuel.gameObject.activeSelf);
+        Assert.Equal(1, GameData.gameSave.fuel);
+        long diamonds = GameData.gameSave.diamonds;
+        game.ButtonRefill();
+        Assert.Equal(GameData.maxFuel, GameData.gameSave.fuel);
+        Assert.Equal(diamonds - 5, GameData.gameSave.diamonds);
+        Assert.True(game.buttonDialFuelFull.gameObject.activeSelf);
+
+        GameData.gameSave.diamonds = 4;
+        game.ButtonRefill();
+        Assert.Equal(game.gameText.tarrDynamic[33], game.dialogTitle.text);
+        Assert.True(game.buttonDialOK.gameObject.activeSelf);
+    }
+
+    static Target Ahead(GameControl game, string tag, float distance, float below)
+    {
+        var target = new GameObject(tag).AddComponent<Target>();
+        target.tag = tag;
+        target.transform.position = game.player.transform.position + distance * game.player.transform.forward + below * Vector3.down;
+        return target;
+    }
+
+    [Fact]
+    public void TheGunAndABombDestroyTargets()
+    {
+        Play.Fresh();
+        GameControl game = Play.Mission(0, 5);
+        Target ship = Ahead(game, "ShipR", 600, 0);
+        game.UIGunDown();
+        Play.Until(() => ship.isDead, 200);
+        game.UIGunUp();
+        Assert.True(ship.isDead);
+        Assert.Equal(1, GameData.gameSave.shipKills);
+
+        game.player.sec_weapon = 2;
+        Vector3 at = game.player.transform.position, v = game.player.GetComponent<Rigidbody>().velocity;
+        Target building = Ahead(game, "Untagged", 0, 0);
+        building.transform.position = new Vector3(at.x, 0, at.z) + Mathf.Sqrt(2 * at.y / 9.8f) * new Vector3(v.x, 0, v.z);
+        game.UIBomb();
+        Play.Frames(2);
+        Assert.NotNull(game.GameCam.bomb);
+        Assert.Equal("0", game.ui_weapon.text);
+        Play.Until(() => game.GameCam.bomb == null, 600);
+        Assert.True(building.isDead);
+        Assert.Equal(1, GameData.gameSave.buildingKills);
+    }
+}
