@@ -1648,7 +1648,7 @@ public class MenuControl : MonoBehaviour
                         break;
                     }
                 }
-                for (int j = 0; j < GameData.sceneUnlock.Length; j++)
+                for (int j = 0; j < GameData.sceneUnlock.Length && reward_i == 0; j++)
                 {
                     if (GameData.sceneUnlock[j].gameMode == gameMode && GameData.sceneUnlock[j].missionID == missionsPassed - 1)
                     {

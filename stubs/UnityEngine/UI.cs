@@ -68,7 +68,8 @@ namespace UnityEngine.UI
 
     public class ScrollRect : Behaviour
     {
-        public float horizontalNormalizedPosition;
+        float h;   // the content comes back within its ends (Unity's elastic scroll settles there)
+        public float horizontalNormalizedPosition { get => h; set => h = Mathf.Clamp01(value); }
         public Vector2 velocity;
     }
 }
