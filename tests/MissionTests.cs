@@ -46,7 +46,10 @@ public class MissionTests
         GameData.LoadGame();
         Assert.Equal(1, GameData.gameSave.campaignSave[0].missionState[9]);
 
+        Social.localUser.Authenticate(success => { });   // signed in, as the achievements button does
         game.UIFinish();
+        Assert.Contains("ACHIEVEMENT_ID_MISSIONS_1", Social.achievements.Keys);
+        Assert.True(Social.scores["LEADERBOARD_ID_MISSIONS"] >= 1);
         MenuControl menu = (MenuControl)Object.FindObjectOfType(typeof(MenuControl));
         Play.Frames(2);
         menu = (MenuControl)Object.FindObjectOfType(typeof(MenuControl));
@@ -133,7 +136,9 @@ public class MissionTests
     {
         Play.Fresh();
         GameControl game = Play.Mission(0, 0);
-        game.MissionFailOut();
+        game.player.transform.position = new Vector3(0, 1000, 25000);   // out of the mission area
+        Play.Frames(2);
+        Assert.Equal(game.gameText.tarrDynamic[35], game.ui_reason.text);
         int fuel = GameData.gameSave.fuel;
         game.UIRetry();
         Assert.Equal(fuel - game.fuelcost, GameData.gameSave.fuel);
@@ -171,11 +176,14 @@ public class MissionTests
     {
         Play.Fresh();
         GameControl game = Play.Mission(0, 5);
-        Target ship = Ahead(game, "ShipR", 600, 0);
+        Target ship = Ahead(game, "ShipR", 600, 0), boss = Ahead(game, "ShipR", 700, 0);
+        boss.isInvincible = true;
         game.UIGunDown();
         Play.Until(() => ship.isDead, 200);
+        Play.Frames(30);
         game.UIGunUp();
         Assert.True(ship.isDead);
+        Assert.Equal(boss.fullblood, boss.blood);       // a boss can't be hurt until its objective starts
         Assert.Equal(1, GameData.gameSave.shipKills);
 
         game.player.sec_weapon = 2;
@@ -189,5 +197,45 @@ public class MissionTests
         Play.Until(() => game.GameCam.bomb == null, 600);
         Assert.True(building.isDead);
         Assert.Equal(1, GameData.gameSave.buildingKills);
+    }
+
+    [Fact]
+    public void TheCameraFollowsThePlaneAndFilmsTheEnd()
+    {
+        Play.Fresh();
+        GameControl game = Play.Mission(0, 0);
+        Transform cam = game.GameCam.transform, plane = game.player.transform;
+        Assert.True((cam.position - plane.TransformPoint(game.player.ThirdCam)).magnitude < 0.01f);
+        game.UICamera();
+        Play.Frames(1);
+        Assert.True((cam.position - plane.TransformPoint(game.player.FPCam)).magnitude < 0.01f);
+        game.UICamera();
+        Assert.Equal(0, game.GameCam.UICamMode);
+
+        Play.Until(() => game.gameState == 3);
+        Play.Frames(30);
+        Assert.Equal(1, game.GameCam.CineCamMode);
+        Assert.Equal(Mathf.Sqrt(60 * 60 + 10 * 10), (cam.position - plane.position).magnitude, 2);
+        Assert.True(Vector3.Angle(cam.forward, plane.position - cam.position) < 1);
+    }
+
+    [Fact]
+    public void FreeFlightHasNoWeaponsNorFuelCostAndReturnsToItsMaps()
+    {
+        Play.Fresh();
+        MenuControl menu = Play.Menu();
+        int fuel = GameData.gameSave.fuel;
+        menu.ButtonSurvival(20);
+        menu.ButtonScene(0);
+        menu.ButtonStart();
+        GameControl game = Play.Scene2();
+        Assert.Equal(fuel, GameData.gameSave.fuel);
+        Assert.Equal(4, game.player.sec_weapon);
+        Assert.False(game.ui_gun.gameObject.activeSelf);
+        Assert.Equal(game.gameText.tarrDynamic[19], game.textInfo[0].text);
+        game.AbortGame();
+        menu = Play.Menu();
+        Assert.Equal(3, menu.menuID);
+        Assert.True(menu.canvasScene.gameObject.activeSelf);
     }
 }
