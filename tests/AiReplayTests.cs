@@ -66,20 +66,21 @@ public class AiReplayTests
         Host.ResourceLoader = path =>
         {
             var prefab = (GameObject)loader(path);
-            Mission mission = prefab.GetComponent<Mission>();
-            Transform[] enemies = Enumerable.Range(0, 2).Select(i =>
+            Transform Plane(string tag, Vector3 at, bool active)
             {
-                var plane = new GameObject("Enemy" + i).AddComponent<Airplane>();
+                var plane = new GameObject(tag).AddComponent<Airplane>();
                 plane.gameObject.AddComponent<Rigidbody>();
                 plane.EAudio = plane.gameObject.AddComponent<AudioSource>();
-                plane.tag = "AirR";
-                plane.ai_state = 3;
+                plane.tag = tag;
+                plane.spec = new[] { 0.6f, 0.5f, 0.5f, 0.5f };
+                plane.ai_state = 2;
                 plane.transform.SetParent(prefab.transform, false);
-                plane.transform.position = new Vector3(600 * i, 1000, 2000);
-                plane.gameObject.SetActive(false);
+                plane.transform.position = at;
+                plane.gameObject.SetActive(active);
                 return plane.transform;
-            }).ToArray();
-            mission.objectives[1] = new Objective { type = 1, enemy = enemies, targets = enemies, msgs = new string[0], texts = "" };
+            }
+            Transform[] enemies = { Plane("AirR", new Vector3(0, 1000, 2000), false), Plane("AirR", new Vector3(600, 1000, 2000), false) };
+            prefab.GetComponent<Mission>().objectives[1] = new Objective { type = 1, enemy = enemies, targets = enemies, friendly = new[] { Plane("AirG", new Vector3(-300, 1000, -200), true) } };
             return Host.MarkAsset(prefab);
         };
         GameControl game;
@@ -89,6 +90,11 @@ public class AiReplayTests
         Airplane[] enemies = Wave(game);
         Assert.All(enemies, e => Assert.True(e.gameObject.activeSelf));
         Assert.Equal(game.gameText.tarrDynamic[25], game.textObjective.text);
+        Airplane friend = game.objectives[1].friendly[0].GetComponent<Airplane>();
+        Play.Frames(600);
+        Assert.Equal(game.player.transform, friend.enemy);   // given the player as enemy, it keeps it company
+        Assert.True((friend.transform.position - game.player.transform.position).magnitude < 150);
+        Assert.Equal(game.player.fullblood, game.player.blood);
 
         ShootDown(game, enemies[0]);
         Assert.Equal(1, game.obj_index);

@@ -265,7 +265,7 @@ public class Airplane : Target {
 			goal = enemy.position;
 			if (Side(enemy) == Side(transform)) {
 				goal += 0.5f * chaseDistance * enemy.right - chaseDistance * enemy.forward;
-				cruise = enemy.GetComponent<Rigidbody>().velocity.magnitude + 0.02f * ((goal - transform.position).magnitude - 20);
+				cruise = enemy.GetComponent<Rigidbody>().velocity.magnitude + 0.1f * Vector3.Dot(goal - transform.position, transform.forward);
 			}
 		}
 		if (isTurret) {
