@@ -189,7 +189,7 @@ public class MissionTests
         game.player.sec_weapon = 2;
         Vector3 at = game.player.transform.position, v = game.player.GetComponent<Rigidbody>().velocity;
         Target building = Ahead(game, "Untagged", 0, 0);
-        building.transform.position = new Vector3(at.x, 0, at.z) + Mathf.Sqrt(2 * at.y / 9.8f) * new Vector3(v.x, 0, v.z);
+        building.transform.position = new Vector3(at.x, 0, at.z) + (float)System.Math.Sqrt(2 * at.y / 9.8f) * new Vector3(v.x, 0, v.z);
         game.UIBomb();
         Play.Frames(2);
         Assert.NotNull(game.GameCam.bomb);
@@ -215,7 +215,7 @@ public class MissionTests
         Play.Until(() => game.gameState == 3);
         Play.Frames(30);
         Assert.Equal(1, game.GameCam.CineCamMode);
-        Assert.Equal(Mathf.Sqrt(60 * 60 + 10 * 10), (cam.position - plane.position).magnitude, 2);
+        Assert.Equal((float)System.Math.Sqrt(60 * 60 + 10 * 10), (cam.position - plane.position).magnitude, 2);
         Assert.True(Vector3.Angle(cam.forward, plane.position - cam.position) < 1);
     }
 

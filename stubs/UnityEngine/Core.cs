@@ -121,14 +121,13 @@ namespace UnityEngine
     {
         public Color backgroundColor;
         public float fieldOfView = 60f;
-        public float aspect = 16f / 9f;
 
         // Perspective projection: x and y in 0..1 across the view, z the depth in front of the camera.
         public Vector3 WorldToViewportPoint(Vector3 position)
         {
             Vector3 p = transform.InverseTransformDirection(position - transform.position);
             float h = (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2), z = Math.Abs(p.z) < 1e-5f ? 1e-5f : p.z;
-            return new Vector3(0.5f + p.x / (z * h * aspect) / 2, 0.5f + p.y / (z * h) / 2, p.z);
+            return new Vector3(0.5f + p.x / (z * h * 16f / 9f) / 2, 0.5f + p.y / (z * h) / 2, p.z);
         }
     }
 
@@ -139,9 +138,8 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
+        public void Stop() { }
     }
 
     public static class AudioListener

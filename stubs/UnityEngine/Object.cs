@@ -268,7 +268,6 @@ namespace UnityEngine
         Vector3 ls = Vector3.one;
 
         public Vector3 localPosition { get => lp; set => lp = value; }
-        public Quaternion localRotation { get => lr; set => lr = value; }
         public Vector3 localScale { get => ls; set => ls = value; }
         public Vector3 lossyScale => parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls);
         public Vector3 position
@@ -306,7 +305,6 @@ namespace UnityEngine
         {
             if (worldPosition != position) rotation = Quaternion.LookRotation(worldPosition - position, worldUp);
         }
-        public void Rotate(Vector3 eulers) => lr = lr * Quaternion.Euler(eulers);
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
