@@ -45,6 +45,7 @@ public class Airplane : Target {
 	int wp_i;
 	int hitCount;
 	int bombs = 1;
+	Target aimed;
 	Transform bomb;
 	Vector3 bombVel;
 	Rigidbody rb;
@@ -279,7 +280,8 @@ public class Airplane : Target {
 		transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(goal - transform.position), turnRate * (0.5f + ai_strenthR) * dt);
 		speed += (Mathf.Clamp(cruise, 0, maxSpeed) - speed) * 0.5f * dt;
 		rb.velocity = speed * transform.forward;
-		gunOn = (Aimed(transform.forward, 600, 10) != null);
+		aimed = Aimed(transform.forward, 600, 10);
+		gunOn = (aimed != null);
 	}
 	
 	//gun, rockets and bombs
@@ -287,7 +289,7 @@ public class Airplane : Target {
 		if ((gunOn || gunOnTouch || gunOnPC) && (sec_weapon != 4) && (++gunCount % 3 == 0)) {
 			Target t;
 			if (isAI) {
-				t = Aimed(transform.forward, 600, 10);
+				t = aimed;
 			} else if (GCtrl.gunLock) {
 				t = Aimed(GCtrl.lockRotation * Vector3.forward, 300, 2);
 			} else {
@@ -326,9 +328,7 @@ public class Airplane : Target {
 				}
 				Destroy(bomb.gameObject);
 				bomb = null;
-				if (GCtrl.GameCam.bomb != null) {
-					GCtrl.GameCam.bomb = null;
-				}
+				GCtrl.GameCam.bomb = null;
 			}
 		}
 	}
