@@ -104,9 +104,24 @@ public class AiReplayTests
     }
 
     [Fact]
-    public void TheReplayFliesTheSameFlightAgain()
+    public void TheReplayFliesTheSameFlightAgainPastACutSceneThatHidesThePlayer()
     {
         Play.Fresh();
+        var loader = Host.ResourceLoader;
+        Host.ResourceLoader = path =>
+        {
+            var prefab = (GameObject)loader(path);
+            Mission m = prefab.GetComponent<Mission>();
+            var cut = new Objective { type = 3, gearState = 1, countdown = 60, radius = 60, initTrans = m.objectives[0].initTrans };
+            m.objectives = m.objectives.Take(1).Append(cut).Concat(m.objectives.Skip(1)).ToArray();
+            return Host.MarkAsset(prefab);
+        };
+        try { Fly(); }
+        finally { Host.ResourceLoader = loader; }
+    }
+
+    static void Fly()
+    {
         GameControl game = Play.Mission(0, 0);
         var path = new Dictionary<long, Vector3>();
         Input.acceleration = new Vector3(0.3f, -0.6f, -0.8f);   // a climbing turn to the right
@@ -117,6 +132,8 @@ public class AiReplayTests
         finally { Input.acceleration = new Vector3(0, -0.7071f, -0.7071f); }
         game.UIGear();
         for (int i = 0; i < 100; i++) { Host.Frame(); path[game.frame_i] = game.player.transform.position; }
+        Assert.Equal(2, game.obj_index);   // past the cut scene
+        Vector3 end = game.player.transform.position;
         game.MissionFailOut();
 
         void Check(GameControl replay)
@@ -130,6 +147,7 @@ public class AiReplayTests
                 if (path.TryGetValue(replay.frame_i, out Vector3 at)) Assert.True((at - replay.player.transform.position).magnitude < 0.01f, "frame " + replay.frame_i);
             }
             Assert.Equal(0, replay.player.gearState);
+            Assert.True((end - replay.player.transform.position).magnitude < 0.01f);
         }
 
         game.UIReplay();

@@ -50,7 +50,7 @@ public class Airplane : Target {
 	Vector3 bombVel;
 	Rigidbody rb;
 	List<float[]> record = new List<float[]>();
-	long recordStart;
+	int replay_i;
 	
 	public virtual void Awake () {
 		rb = GetComponent<Rigidbody>();
@@ -143,9 +143,6 @@ public class Airplane : Target {
 		} else {
 			float[] input = Controls();
 			if (GCtrl.isReplay == 0) {
-				if (record.Count == 0) {
-					recordStart = GCtrl.frame_i;
-				}
 				record.Add(input);
 			}
 			Fly(input[0], input[1], dt);
@@ -175,8 +172,7 @@ public class Airplane : Target {
 		float pitch = 0;
 		float roll = 0;
 		if (GCtrl.isReplay != 0) {
-			int k = (int)(GCtrl.frame_i - recordStart);
-			float[] input = ((k >= 0) && (k < record.Count)) ? record[k] : new float[4];
+			float[] input = (replay_i < record.Count) ? record[replay_i++] : new float[4];
 			throttle = input[2];
 			gunOn = ((int)input[3] & 1) != 0;
 			bombdrop = ((int)input[3] & 2) != 0;
@@ -363,7 +359,6 @@ public class Airplane : Target {
 	//what the player did each step, to fly the same flight again
 	public virtual void SaveReplay () {
 		BinaryWriter writer = new BinaryWriter(new FileStream(Application.persistentDataPath + "/Replay.dat", FileMode.Create));
-		writer.Write(recordStart);
 		writer.Write(record.Count);
 		foreach (float[] input in record) {
 			foreach (float f in input) {
@@ -373,9 +368,12 @@ public class Airplane : Target {
 		writer.Close();
 	}
 	
+	//no recording: the replay has no steps
 	void LoadReplay () {
+		if (!File.Exists(Application.persistentDataPath + "/Replay.dat")) {
+			return;
+		}
 		BinaryReader reader = new BinaryReader(new FileStream(Application.persistentDataPath + "/Replay.dat", FileMode.Open, FileAccess.Read));
-		recordStart = reader.ReadInt64();
 		int n = reader.ReadInt32();
 		for (int i = 0; i < n; i++) {
 			record.Add(new float[] {reader.ReadSingle(), reader.ReadSingle(), reader.ReadSingle(), reader.ReadSingle()});
