@@ -62,10 +62,9 @@ public class AiReplayTests
     public void AnEliminateObjectivePassesWhenItsPlanesAreShotDown()
     {
         Play.Fresh();
-        var loader = Host.ResourceLoader;
-        Host.ResourceLoader = path =>
+        GameControl game = null;
+        Play.WithMissions(m =>
         {
-            var prefab = (GameObject)loader(path);
             Transform Plane(string tag, Vector3 at, bool active)
             {
                 var plane = new GameObject(tag).AddComponent<Airplane>();
@@ -74,18 +73,14 @@ public class AiReplayTests
                 plane.tag = tag;
                 plane.spec = new[] { 0.6f, 0.5f, 0.5f, 0.5f };
                 plane.ai_state = 2;
-                plane.transform.SetParent(prefab.transform, false);
+                plane.transform.SetParent(m.transform, false);
                 plane.transform.position = at;
                 plane.gameObject.SetActive(active);
                 return plane.transform;
             }
             Transform[] enemies = { Plane("AirR", new Vector3(0, 1000, 2000), false), Plane("AirR", new Vector3(600, 1000, 2000), false) };
-            prefab.GetComponent<Mission>().objectives[1] = new Objective { type = 1, enemy = enemies, targets = enemies, friendly = new[] { Plane("AirG", new Vector3(-300, 1000, -200), true) } };
-            return Host.MarkAsset(prefab);
-        };
-        GameControl game;
-        try { game = Play.Mission(0, 3); }
-        finally { Host.ResourceLoader = loader; }
+            m.objectives[1] = new Objective { type = 1, enemy = enemies, targets = enemies, friendly = new[] { Plane("AirG", new Vector3(-300, 1000, -200), true) } };
+        }, () => game = Play.Mission(0, 3));
         Play.Until(() => game.obj_index == 1);
         Airplane[] enemies = Wave(game);
         Assert.All(enemies, e => Assert.True(e.gameObject.activeSelf));
@@ -107,17 +102,11 @@ public class AiReplayTests
     public void TheReplayFliesTheSameFlightAgainPastACutSceneThatHidesThePlayer()
     {
         Play.Fresh();
-        var loader = Host.ResourceLoader;
-        Host.ResourceLoader = path =>
+        Play.WithMissions(m =>
         {
-            var prefab = (GameObject)loader(path);
-            Mission m = prefab.GetComponent<Mission>();
             var cut = new Objective { type = 3, gearState = 1, countdown = 60, radius = 60, initTrans = m.objectives[0].initTrans };
             m.objectives = m.objectives.Take(1).Append(cut).Concat(m.objectives.Skip(1)).ToArray();
-            return Host.MarkAsset(prefab);
-        };
-        try { Fly(); }
-        finally { Host.ResourceLoader = loader; }
+        }, Fly);
     }
 
     static void Fly()

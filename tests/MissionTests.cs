@@ -88,6 +88,34 @@ public class MissionTests
     }
 
     [Fact]
+    public void OnItsGearItLandsAndRollsToAStopWithTheGearUpItCrashes()
+    {
+        foreach (int gear in new[] { 0, 1 })
+        {
+            Play.Fresh();
+            GameControl game = null;
+            Play.WithMissions(m =>
+            {
+                Objective preset = m.objectives[0];
+                preset.initTrans.position = new Vector3(0, 6, 0);
+                preset.initTrans.rotation = Quaternion.Euler(4, 0, 0);   // a shallow descent at 155 kn, throttle 0
+                preset.initVel = new Vector3(0, 0, 80);
+                preset.throttle = 0;
+                preset.gearState = gear;
+                m.objectives[1] = new Objective { type = 10, waypoint = preset.initTrans, radius = 2000 };
+            }, () => game = Play.Mission(0, 0));
+            Play.Until(() => game.player.height < 0.5f);
+            Assert.InRange(game.player.knots, 120, 150);
+            float highest = 0;
+            Play.Until(() => { highest = System.Math.Max(highest, game.player.height); return game.gameState != 2; });
+            Assert.Equal(gear == 0 ? 3 : 4, game.gameState);
+            Assert.Equal(gear == 1, game.player.isDead);
+            Assert.Equal(0, game.player.knots);
+            Assert.True(highest < 0.5f);   // it stays on the ground
+        }
+    }
+
+    [Fact]
     public void TheGearGoesUpAndDown()
     {
         Play.Fresh();
@@ -175,7 +203,14 @@ public class MissionTests
     public void TheGunAndABombDestroyTargets()
     {
         Play.Fresh();
-        GameControl game = Play.Mission(0, 5);
+        GameControl game = null;
+        Play.WithMissions(m =>
+        {
+            Transform car = new GameObject("DotR").transform;
+            car.gameObject.AddComponent<Target>().tag = "DotR";
+            car.SetParent(m.transform, false);
+            m.objectives[1] = new Objective { type = 1, enemy = new[] { car }, targets = new[] { car } };
+        }, () => game = Play.Mission(0, 5));
         Target ship = Ahead(game, "ShipR", 600, 0), boss = Ahead(game, "ShipR", 700, 0);
         boss.isInvincible = true;
         game.UIGunDown();
@@ -186,17 +221,19 @@ public class MissionTests
         Assert.Equal(boss.fullblood, boss.blood);       // a boss can't be hurt until its objective starts
         Assert.Equal(1, GameData.gameSave.shipKills);
 
-        game.player.sec_weapon = 2;
+        for (int i = 0; i < 3; i++) game.UISwitch();
+        Assert.Equal(3, game.player.sec_weapon);
+        Assert.True(game.mark.gameObject.activeSelf);   // weapon 3 marks the objective's ground target
         Vector3 at = game.player.transform.position, v = game.player.GetComponent<Rigidbody>().velocity;
-        Target building = Ahead(game, "Untagged", 0, 0);
-        building.transform.position = new Vector3(at.x, 0, at.z) + (float)System.Math.Sqrt(2 * at.y / 9.8f) * new Vector3(v.x, 0, v.z);
+        Target car = game.objectives[1].enemy[0].GetComponent<Target>();
+        car.transform.position = new Vector3(at.x, 0, at.z) + (float)System.Math.Sqrt(2 * at.y / 9.8f) * new Vector3(v.x, 0, v.z) + 400 * game.player.transform.right;
         game.UIBomb();
         Play.Frames(2);
         Assert.NotNull(game.GameCam.bomb);
         Assert.Equal("0", game.ui_weapon.text);
         Play.Until(() => game.GameCam.bomb == null, 600);
-        Assert.True(building.isDead);
-        Assert.Equal(1, GameData.gameSave.buildingKills);
+        Assert.True(car.isDead);
+        Assert.Equal(1, GameData.gameSave.carKills);
     }
 
     [Fact]

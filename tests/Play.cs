@@ -55,6 +55,20 @@ public static class Play
         return Scene2();
     }
 
+    // runs with the missions' placeholders changed as the test needs them
+    public static void WithMissions(Action<Mission> change, Action run)
+    {
+        var loader = Host.ResourceLoader;
+        Host.ResourceLoader = path =>
+        {
+            var prefab = (GameObject)loader(path);
+            change(prefab.GetComponent<Mission>());
+            return Host.MarkAsset(prefab);
+        };
+        try { run(); }
+        finally { Host.ResourceLoader = loader; }
+    }
+
     public static void Until(Func<bool> done, int max = 3000)
     {
         for (int i = 0; i < max && !done(); i++) Host.Frame();

@@ -46,6 +46,7 @@ public class Airplane : Target {
 	int hitCount;
 	int bombs = 1;
 	Target aimed;
+	Target guided;
 	Transform bomb;
 	Vector3 bombVel;
 	Rigidbody rb;
@@ -121,7 +122,7 @@ public class Airplane : Target {
 		}
 	}
 	
-	public override void FixedUpdate () {
+	public virtual void FixedUpdate () {
 		if (isMenu || (GCtrl == null)) {
 			return;
 		}
@@ -205,8 +206,9 @@ public class Airplane : Target {
 	//flight: speed from throttle and specs, turning from specs, stall below 60 knots, the ground at height 0
 	void Fly (float pitch, float roll, float dt) {
 		bool grounded = height < 0.5f;
+		bool takeoff = (knots > 90) && (pitch > 0);
 		bool stall = (knots < 60) && (height > 4);
-		if (!grounded || ((knots > 90) && (pitch > 0))) {
+		if (!grounded || takeoff) {
 			transform.rotation = transform.rotation * Quaternion.Euler(-pitch * turnRate * dt, 0, -2 * roll * turnRate * dt);
 		}
 		if (isArcade && (Mathf.Abs(roll) < 0.05f)) {
@@ -225,7 +227,10 @@ public class Airplane : Target {
 		if (speed < 31) {
 			v.y -= (31 - speed) * 0.6f;
 		}
-		if (transform.position.y + v.y * dt <= GroundOffset.y) {
+		if (grounded && (gearState == 0) && !takeoff && (v.y > 0)) {
+			v.y = 0;	//on its gear it rolls until the player pulls up above take-off speed
+		}
+		if (transform.position.y + v.y * dt < GroundOffset.y) {
 			if ((gearState == 0) && (knots < (isArcade ? 200 : 140)) && (transform.forward.y > -0.3f)) {
 				transform.position = new Vector3(transform.position.x, GroundOffset.y, transform.position.z);
 				transform.rotation = Quaternion.Euler(GroundOffset.x, transform.eulerAngles.y, 0);
@@ -270,7 +275,7 @@ public class Airplane : Target {
 			cruise = 0;
 			speed = 0;
 		}
-		if (transform.position.y < 300) {
+		if (!isTurret && (transform.position.y < 300)) {
 			goal.y = Mathf.Max(goal.y, 600);
 		}
 		transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(goal - transform.position), turnRate * (0.5f + ai_strenthR) * dt);
@@ -310,11 +315,18 @@ public class Airplane : Target {
 				bomb = new GameObject("Bomb").transform;
 				bomb.position = transform.position - 2 * transform.up;
 				bombVel = rb.velocity;
+				guided = (sec_weapon == 3) ? Marked() : null;
 				GCtrl.GameCam.bomb = bomb;
 			}
 		}
 		if (bomb != null) {
 			bombVel += 9.8f * dt * Vector3.down;
+			if ((guided != null) && !guided.isDead) {
+				//weapon 3 steers to the marked target: over it when it reaches the ground
+				float fall = (bombVel.y + Mathf.Sqrt(bombVel.y * bombVel.y + 19.6f * Mathf.Max(bomb.position.y, 0))) / 9.8f;
+				Vector3 to = (guided.transform.position - bomb.position) / Mathf.Max(fall, dt);
+				bombVel = new Vector3(to.x, bombVel.y, to.z);
+			}
 			bomb.position += bombVel * dt;
 			if (bomb.position.y <= 0) {
 				foreach (Target t in (Target[])FindObjectsOfType(typeof(Target))) {
@@ -327,6 +339,15 @@ public class Airplane : Target {
 				GCtrl.GameCam.bomb = null;
 			}
 		}
+	}
+	
+	//the objective's first enemy that GameControl marks for weapon 3: a ground target of an objective of type 1 or 11
+	Target Marked () {
+		Objective o = GCtrl.objectives[GCtrl.obj_index];
+		if ((o.enemy.Length == 0) || (o.enemy[0] == null) || (o.enemy[0].tag == "AirR") || ((o.type != 1) && (o.type != 11))) {
+			return null;
+		}
+		return o.enemy[0].GetComponent<Target>();
 	}
 	
 	//red against green: the player flies with the green side

@@ -37,11 +37,4 @@ public class Target : MonoBehaviour {
 			}
 		}
 	}
-	
-	//a fallen target sinks into the ground or the sea
-	public virtual void FixedUpdate () {
-		if (isDead && (transform.position.y > -30)) {
-			transform.position += 5 * Time.fixedDeltaTime * Vector3.down;
-		}
-	}
 }
