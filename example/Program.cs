@@ -196,6 +196,10 @@ public static class Scenes
             case "touch": Input.touches.Add(new Touch { position = new Vector2(F(1), F(2)) }); return i + 3;
             case "tilt": Input.acceleration = new Vector3(F(1), F(2), F(3)); return i + 4;
             case "click": Host.click = new Vector2(F(1), F(2)); return i + 3;
+            case "press":   // counted as the Modifier methods counted them at the start; tapped only while it is shown
+                Button button = ((Component)c.GetType().GetField(args[i + 1]).GetValue(c)).GetComponentsInChildren<RectTransform>(true)[(int)F(2)].GetComponent<Button>();
+                if (button.gameObject.activeInHierarchy) button.onClick.Invoke();
+                return i + 3;
             case "slide":
                 object field = c.GetType().GetField(args[i + 1]).GetValue(c);
                 if (field is Slider s) s.value = F(2);

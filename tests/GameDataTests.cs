@@ -25,20 +25,6 @@ public class GameDataTests
     }
 
     [Fact]
-    public void NoSaveFileGivesTheStartingSave()
-    {
-        Play.Fresh();
-        var s = Reload();
-        Assert.True(s.funds > 0 && s.diamonds > 0 && s.isAds);
-        Assert.Equal(GameData.maxFuel, s.fuel);
-        foreach (var c in s.campaignSave)
-            Assert.Equal(new[] { 0, -1 }, c.missionState[..2]);
-        Assert.Equal(new[] { 10, 20, 20 }, Array.ConvertAll(s.campaignSave, c => c.missionState.Length));
-        Assert.Equal(new[] { 1, 0 }, new[] { s.planeSave[0].state, s.planeSave[1].state });
-        Assert.Equal(new[] { 1, 0, 0, 0, 0, 0 }, s.sceneUnlock);
-    }
-
-    [Fact]
     public void AChangedSaveSurvivesSaveGameLoadGameAndTheCloudBytes()
     {
         Play.Fresh();

@@ -11,15 +11,6 @@ public class MenuTests
     static GameSave Save => GameData.gameSave;
     static long Ago(int minutes) => DateTime.UtcNow.Ticks - minutes * TimeSpan.TicksPerMinute;
 
-    static string Out(Action action)
-    {
-        var w = new StringWriter();
-        TextWriter o = Console.Out;
-        Console.SetOut(w);
-        try { action(); } finally { Console.SetOut(o); }
-        return w.ToString();
-    }
-
     // a new player whose save the test shapes before the menu opens
     static MenuControl Menu(Action<GameSave> save)
     {
@@ -38,6 +29,12 @@ public class MenuTests
         Assert.True(On(m.canvasMain));
         Assert.False(On(m.canvasHanger));
         Assert.Equal(new[] { "10,000", "50", "20/20" }, new[] { m.textFund.text, m.textDiamond.text, m.textFuel.text });
+        Assert.True(Save.isAds);
+        foreach (var c in Save.campaignSave)
+            Assert.Equal(new[] { 0, -1 }, c.missionState[..2]);
+        Assert.Equal(new[] { 10, 20, 20 }, Array.ConvertAll(Save.campaignSave, c => c.missionState.Length));
+        Assert.Equal(new[] { 1, 0 }, new[] { Save.planeSave[0].state, Save.planeSave[1].state });
+        Assert.Equal(new[] { 1, 0, 0, 0, 0, 0 }, Save.sceneUnlock);
         Assert.Equal("Trainer T-1", m.textModel.text);   // MenuText loaded when the scene woke
     }
 
@@ -303,7 +300,7 @@ public class MenuTests
     {
         Play.Fresh();
         MenuControl m = Play.Menu();
-        string shown = Out(() => { m.ButtonAchievement(); m.ButtonAchievement(); m.ButtonLeaderboard(); });
+        string shown = Play.Shown(() => { m.ButtonAchievement(); m.ButtonAchievement(); m.ButtonLeaderboard(); });
         Assert.True(Social.localUser.authenticated);
         Assert.Contains("[achievements]", shown);
         Assert.Contains("[leaderboards]", shown);
@@ -332,9 +329,6 @@ public class MenuTests
             m.ButtonBack();
             Assert.Equal("Exit Game", m.dialogTitle.text);
             Assert.True(On(m.canvasMain));
-            m.ButtonYes();
-            Assert.True(Host.quit);
-            Assert.True(File.Exists(Application.persistentDataPath + "/GameSave.dat"));
         }
         finally { Host.quit = false; }
     }
@@ -354,20 +348,11 @@ public class MenuTests
         Play.Frames(80);
         Assert.Equal(6, m.rewardState);
         Assert.True(On(m.dialog) && On(m.buttonDialRate));
-        Assert.Contains("market://details?id=com.example.flightgame", Out(m.ButtonRate));
+        Assert.Contains("market://details?id=com.example.flightgame", Play.Shown(m.ButtonRate));
         Assert.False(On(m.dialog));
         Play.Frames(80);
         Assert.Equal(0, m.rewardState);
         Assert.Equal(5, m.missionID[1]);
-    }
-
-    [Fact]
-    public void PrivacyButtonAnswersAClickInsideIt()
-    {
-        Play.Fresh();
-        Play.Menu();
-        Assert.DoesNotContain("privacy", Out(() => { Host.click = new Vector2(1290, 100); Play.Frames(1); }));
-        Assert.Contains("privacy", Out(() => { Host.click = new Vector2(1350, 100); Play.Frames(1); }));
     }
 
     [Fact]

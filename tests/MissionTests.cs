@@ -70,6 +70,34 @@ public class MissionTests
     }
 
     [Fact]
+    public void TiltingTheNoseUpFromTheCalibratedHoldClimbsAndWithInvertYDescends()
+    {
+        foreach (bool invert in new[] { false, true })
+        {
+            Play.Fresh();
+            MenuControl menu = Play.Menu();
+            menu.ButtonSettings();
+            menu.ToggleInvertY(invert);
+            menu.ButtonBack();
+            GameControl game = Play.Mission(0, 0);
+            try
+            {
+                Input.acceleration = new Vector3(0, -0.5f, -0.866f);   // the phone held at 60 degrees
+                game.PauseGame();
+                game.UICalibrate();
+                float before = game.player.transform.position.y;
+                Play.Frames(30);
+                Assert.InRange(game.player.transform.position.y - before, -1, 1);   // held as calibrated, it flies level
+                Input.acceleration = new Vector3(0, -0.643f, -0.766f);   // tilted 10 degrees towards the player: nose up
+                Play.Frames(60);
+                Assert.Equal(!invert, game.player.transform.position.y > before + 10);
+                Assert.Equal(invert, game.player.transform.position.y < before - 10);
+            }
+            finally { Input.acceleration = new Vector3(0, -0.7071f, -0.7071f); }
+        }
+    }
+
+    [Fact]
     public void WithoutThrottleItStallsAndCrashes()
     {
         Play.Fresh();

@@ -55,6 +55,16 @@ public static class Play
         return Scene2();
     }
 
+    // what the game and the channel's stand-in print while act runs
+    public static string Shown(Action act)
+    {
+        TextWriter old = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try { act(); } finally { Console.SetOut(old); }
+        return log.ToString();
+    }
+
     // runs with the missions' placeholders changed as the test needs them
     public static void WithMissions(Action<Mission> change, Action run)
     {

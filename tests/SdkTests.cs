@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using com.calralor.channelSDK.Android;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,16 +6,6 @@ using Object = UnityEngine.Object;
 
 public class SdkTests
 {
-    // what the channel's Java side prints while act runs
-    static string Shown(Action act)
-    {
-        TextWriter old = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { act(); } finally { Console.SetOut(old); }
-        return log.ToString();
-    }
-
     static int Count(string log, string what) => log.Split(what).Length - 1;
 
     // the app's next start: the SDK manager made again as MenuControl.Start makes it
@@ -75,7 +63,7 @@ public class SdkTests
         long diamonds = GameData.gameSave.diamonds, funds = GameData.gameSave.funds;
         try
         {
-            Assert.Contains("pay HJ01 unpaid", Shown(() => menu.ButtonBuyProduct(0)));
+            Assert.Contains("pay HJ01 unpaid", Play.Shown(() => menu.ButtonBuyProduct(0)));
             Assert.Equal(diamonds, GameData.gameSave.diamonds);
             ChannelControl.testPays = true;
             menu.ButtonBuyProduct(0);      // a new purchase may start
@@ -95,7 +83,7 @@ public class SdkTests
         menu.ButtonStore(2);
         Button free = menu.canvasStore.GetComponentsInChildren<RectTransform>()[104].GetComponent<Button>();
         long diamonds = GameData.gameSave.diamonds, funds = GameData.gameSave.funds;
-        Assert.Contains("ad 3 shown", Shown(() => free.onClick.Invoke()));
+        Assert.Contains("ad 3 shown", Play.Shown(() => free.onClick.Invoke()));
         GameData.LoadGame();
         Assert.Equal(diamonds + 30, GameData.gameSave.diamonds);
         Assert.Equal(funds + 30000, GameData.gameSave.funds);
@@ -111,8 +99,8 @@ public class SdkTests
     {
         Play.Fresh();
         MenuControl menu = Play.Menu();
-        Assert.Equal(1, Count(Shown(() => menu.ButtonBuyPlane()), "ad 2 shown"));
-        string log = Shown(() => { for (int i = 0; i < 200; i++) menu.ButtonRight(); });
+        Assert.Equal(1, Count(Play.Shown(() => menu.ButtonBuyPlane()), "ad 2 shown"));
+        string log = Play.Shown(() => { for (int i = 0; i < 200; i++) menu.ButtonRight(); });
         Assert.InRange(Count(log, "ad 2 shown"), 50, 110);
     }
 
@@ -125,12 +113,12 @@ public class SdkTests
         {
             ChannelControl.bannerSwitch = 0;
             Restart();
-            Assert.DoesNotContain("shown", Shown(() => Play.Frames(330)));
+            Assert.DoesNotContain("shown", Play.Shown(() => Play.Frames(330)));
             ChannelControl.bannerSwitch = 1;
             Restart();
-            Assert.Equal(0, Count(Shown(() => Play.Frames(290)), "ad 1 shown"));
-            Assert.Equal(1, Count(Shown(() => Play.Frames(1800)), "ad 1 shown"));
-            Assert.Equal(1, Count(Shown(() => Play.Frames(30)), "ad 1 shown"));
+            Assert.Equal(0, Count(Play.Shown(() => Play.Frames(290)), "ad 1 shown"));
+            Assert.Equal(1, Count(Play.Shown(() => Play.Frames(1800)), "ad 1 shown"));
+            Assert.Equal(1, Count(Play.Shown(() => Play.Frames(30)), "ad 1 shown"));
         }
         finally { Reset(); Restart(); }
     }
@@ -141,9 +129,9 @@ public class SdkTests
         Play.Fresh();
         MenuControl menu = Play.Menu();
         Host.click = new Vector2(1350, 100);
-        Assert.Contains("privacy", Shown(() => Play.Frames(1)));
+        Assert.Contains("privacy", Play.Shown(() => Play.Frames(1)));
         Host.click = new Vector2(1200, 100);
-        Assert.DoesNotContain("privacy", Shown(() => Play.Frames(1)));
+        Assert.DoesNotContain("privacy", Play.Shown(() => Play.Frames(1)));
         try
         {
             menu.ButtonBack();

@@ -7,10 +7,11 @@ namespace com.calralor.channelSDK.Android
 {
     public class ChannelControl
     {
-        // the payment answers unpaid unless a test sets testPays; testLeavesUndelivered keeps a paid order for checkPay
-        public static bool testPays;
-        public static bool testLeavesUndelivered;
-        public static int bannerSwitch = 1;
+        // the payment answers unpaid unless a test sets testPays; testLeavesUndelivered keeps a paid order for checkPay;
+        // internal: only the tests' assembly reaches them (stubs/UnityEngine.csproj), no start or setting
+        internal static bool testPays;
+        internal static bool testLeavesUndelivered;
+        internal static int bannerSwitch = 1;
         // paid, undelivered orders are kept by the channel, not by the app
         static readonly List<string> undelivered = new List<string>();
         readonly AndroidJavaProxy listener;

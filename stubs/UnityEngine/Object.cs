@@ -178,12 +178,12 @@ namespace UnityEngine
         public string tag { get => go.tag; set => go.tag = value; }
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponentsInChildren<T>()
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
             void Walk(Transform t)
             {
-                if (!t.go.activeInHierarchy) return;
+                if (!includeInactive && !t.go.activeInHierarchy) return;
                 list.AddRange(t.go.components.OfType<T>());
                 foreach (Transform c in t.children) Walk(c);
             }
