@@ -391,10 +391,11 @@ public class Airplane : Target {
 	
 	//no recording: the replay has no steps
 	void LoadReplay () {
-		if (!File.Exists(Application.persistentDataPath + "/Replay.dat")) {
+		string path = Application.persistentDataPath + "/Replay.dat";
+		if (!File.Exists(path)) {
 			return;
 		}
-		BinaryReader reader = new BinaryReader(new FileStream(Application.persistentDataPath + "/Replay.dat", FileMode.Open, FileAccess.Read));
+		BinaryReader reader = new BinaryReader(new FileStream(path, FileMode.Open, FileAccess.Read));
 		int n = reader.ReadInt32();
 		for (int i = 0; i < n; i++) {
 			record.Add(new float[] {reader.ReadSingle(), reader.ReadSingle(), reader.ReadSingle(), reader.ReadSingle()});
