@@ -175,19 +175,22 @@ public class MenuTests
         Assert.Equal(new[] { 1, 0 }, new[] { plane.upgradeStage[0], plane.upgradeState[0] });
         Assert.Equal("1<size=30>/ 5</size>", m.textSpecStages[0].text);
 
+        m.ButtonBuyUpgrade(0);         // 20 minutes: 5 diamonds, while upgrade 1 takes 10: 4
         m.ButtonBuyUpgrade(1);
-        Assert.Equal(4, m.finishUD);
+        Assert.Equal(new long[] { 5, 4 }, m.finishUD[..2]);
+        m.ButtonUpgradeFin(0);
+        Assert.Equal(45, Save.diamonds);
         m.ButtonUpgradeFin(1);
         Assert.Equal(new[] { 1, 0 }, new[] { plane.upgradeStage[1], plane.upgradeState[1] });
-        Assert.Equal(46, Save.diamonds);
+        Assert.Equal(41, Save.diamonds);
 
         plane.upgradeStage[2] = 4;   // the last stage costs diamonds
         m.ButtonSpecs();
         Assert.True(On(m.buttonUpgradeBuyGold[2]) && !On(m.buttonUpgradeBuy[2]));
         m.ButtonBuyUpgradeGold(2);
         Assert.Equal(5, plane.upgradeStage[2]);
-        Assert.Equal(36, Save.diamonds);
-        Assert.Equal("7/20", m.textUFinished[0].text);
+        Assert.Equal(31, Save.diamonds);
+        Assert.Equal("8/20", m.textUFinished[0].text);
     }
 
     [Fact]

@@ -182,6 +182,7 @@ public class MissionTests
         game.AbortGame();
         Play.Frames(1);
         Assert.Equal(1, Host.scene);
+        Assert.True(JSInterface.instance && JSInterface.instance.init == 1);   // the menu's new one was the duplicate
         MenuControl menu = (MenuControl)Object.FindObjectOfType(typeof(MenuControl));
         Assert.Equal(10, menu.menuID);
         Assert.True(menu.canvasMission.gameObject.activeSelf);

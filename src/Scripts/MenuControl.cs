@@ -304,7 +304,7 @@ public class MenuControl : MonoBehaviour
 
     public long finishBD = 0;               // finish button cost
 
-    public long finishUD = 0;               // finish button cost
+    public long[] finishUD = new long[4];   // finish button cost of each upgrade
 
     public long startTicks = 0;             // dail start ticks
 
@@ -1055,9 +1055,9 @@ public class MenuControl : MonoBehaviour
                             long hours = (long)t.TotalHours;
                             this.textUTime[(int)c].text = menuText.tarrDynamic[18] + hours.ToString("D2") + ":" + t.Minutes.ToString("D2") + ":" + t.Seconds.ToString("D2");
                             // update current finish button diamond
-                            this.finishUD = (long)(2 * Mathf.Pow((float)t.TotalMinutes, 0.33f));
-                            if (finishUD < 1) finishUD = 1;
-                            this.textUFPrice[(int)c].text = finishUD.ToString("#,##0");
+                            this.finishUD[(int)c] = (long)(2 * Mathf.Pow((float)t.TotalMinutes, 0.33f));
+                            if (finishUD[(int)c] < 1) finishUD[(int)c] = 1;
+                            this.textUFPrice[(int)c].text = finishUD[(int)c].ToString("#,##0");
                         }
                     }
                 }
@@ -2576,12 +2576,12 @@ public class MenuControl : MonoBehaviour
     // finish a plane upgrade button
     public virtual void ButtonUpgradeFin(int sID)
     {
-        if (GameData.gameSave.diamonds >= finishUD)
+        if (GameData.gameSave.diamonds >= finishUD[sID])
         {
             PlaySound(0);
             
-            GameData.gameSave.diamonds -= finishUD;
-            GameData.gameSave.totalGoldSpent += finishUD;
+            GameData.gameSave.diamonds -= finishUD[sID];
+            GameData.gameSave.totalGoldSpent += finishUD[sID];
             // 0: available
             GameData.gameSave.planeSave[planeID].upgradeState[sID] = 0;
             GameData.gameSave.planeSave[planeID].upgradeStage[sID]++;

@@ -395,11 +395,11 @@ public class Airplane : Target {
 		if (!File.Exists(path)) {
 			return;
 		}
-		BinaryReader reader = new BinaryReader(new FileStream(path, FileMode.Open, FileAccess.Read));
-		int n = reader.ReadInt32();
-		for (int i = 0; i < n; i++) {
-			record.Add(new float[] {reader.ReadSingle(), reader.ReadSingle(), reader.ReadSingle(), reader.ReadSingle()});
+		using (BinaryReader reader = new BinaryReader(new FileStream(path, FileMode.Open, FileAccess.Read))) {
+			int n = reader.ReadInt32();
+			for (int i = 0; i < n; i++) {
+				record.Add(new float[] {reader.ReadSingle(), reader.ReadSingle(), reader.ReadSingle(), reader.ReadSingle()});
+			}
 		}
-		reader.Close();
 	}
 }

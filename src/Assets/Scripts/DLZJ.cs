@@ -21,13 +21,13 @@ public class JSInterface : MonoBehaviour
     public static JSInterface instance;
 
     public virtual void Awake(){
-        instance = this;
 		DontDestroyOnLoad (this.gameObject);
 
 		if (((JSInterface[])FindObjectsOfType (typeof(JSInterface))).Length > 1) {
 			Destroy (this.gameObject);
 			return;
 		}
+        instance = this;
 		init++;
     }
 
@@ -298,7 +298,7 @@ public class Mission : MonoBehaviour {
 					temp_i ++;
 				}
 			}
-			if (textarr [temp_i] != "") {
+			if (temp_i < textarr.Length && textarr [temp_i] != "") {
 				failText = textarr [temp_i];
 			}
 		}

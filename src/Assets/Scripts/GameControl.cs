@@ -1703,9 +1703,9 @@ public class GameControl : MonoBehaviour {
 	
 	public virtual void UpdateBH () {
 		for (i = 0; i < ui_BH.Length; i++) {
-			if (ui_BH[i].color.a != 0) {
+			if (ui_BH[i].color.a > 0) {
 				ui_BH[i].color = new Color(ui_BH[i].color.r, ui_BH[i].color.g, ui_BH[i].color.b, ui_BH[i].color.a - 0.01f);
-				if (ui_BH[i].color.a == 0) {
+				if (ui_BH[i].color.a <= 0) {
 					ui_BH[i].gameObject.SetActive(false);
 				}
 			}
