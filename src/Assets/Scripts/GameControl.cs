@@ -130,7 +130,7 @@ public class GameControl : MonoBehaviour {
 	public Quaternion lockRotation;
 	
 	Vector3 dir;
-	int updatecount = 0;
+	int screenshotCount = 0;
 	
 	public int resultCount = 0;
 	public int isReplay;
@@ -321,11 +321,11 @@ public class GameControl : MonoBehaviour {
 
     public void Modifier()
     {
-        RectTransform[] texts = ui_stall.transform.parent.gameObject.transform.GetComponentsInChildren<RectTransform>();
-        RectTransform[] strings = ui_stall.transform.GetComponentsInChildren<RectTransform>();
-        texts[2].gameObject.GetComponent<Text>().text = "速度";
-        texts[5].gameObject.GetComponent<Text>().text = "高度";
-        strings[1].gameObject.GetComponent<Text>().text = "失速";
+        RectTransform[] components = ui_stall.transform.parent.gameObject.transform.GetComponentsInChildren<RectTransform>();
+        RectTransform[] stallComponents = ui_stall.transform.GetComponentsInChildren<RectTransform>();
+        components[2].gameObject.GetComponent<Text>().text = "速度";
+        components[5].gameObject.GetComponent<Text>().text = "高度";
+        stallComponents[1].gameObject.GetComponent<Text>().text = "失速";
 
 
 
@@ -386,7 +386,7 @@ public class GameControl : MonoBehaviour {
 			|| ((isReplay == 0) && (IGM == 1)) ) {
 			BGM.volume = volume_music;
 			BGM.loop = true;
-			BGM.clip = B[(int) (GameData.gameSave.missionStarts % B.Length)];
+			BGM.clip = B[GameData.gameSave.missionStarts % B.Length];
 			if (volume_music > 0) {
 				BGM.Play();
 			}
@@ -401,8 +401,8 @@ public class GameControl : MonoBehaviour {
 		
 	    if ((Application.platform == RuntimePlatform.WindowsPlayer) || (Application.platform == RuntimePlatform.WindowsEditor)) {
 	         if (Input.GetKeyDown(KeyCode.F10)) {
-	             Application.CaptureScreenshot(Application.persistentDataPath + "/capture/Screenshot" + string.Format("{0:D5}", updatecount) + ".png");
-	             updatecount++;
+	             Application.CaptureScreenshot(Application.persistentDataPath + "/capture/Screenshot" + string.Format("{0:D5}", screenshotCount) + ".png");
+	             screenshotCount++;
 	         }
 	    }
 		
@@ -1301,7 +1301,7 @@ public class GameControl : MonoBehaviour {
 				textObjective.text = gameText.tarrDynamic[27];//"destroy target tower";
 			}
 			for (int i = 0; i < objectives[index].enemy.Length; i++) {
-				if (((Target)objectives[index].enemy[i].GetComponent(typeof(Target))) != null) {
+				if (objectives[index].enemy[i].GetComponent(typeof(Target)) != null) {
 					((Target)objectives[index].enemy[i].GetComponent(typeof(Target))).isInvincible = false;
 				}
 				if (objectives[index].enemy[i].GetComponent(typeof(Airplane)) != null) {
@@ -1310,7 +1310,7 @@ public class GameControl : MonoBehaviour {
 				objectives[index].enemy[i].gameObject.SetActive(true);
 			}
 			for (int i = 0; i < objectives[index].friendly.Length; i++) {
-				if (((Airplane)objectives[index].friendly[i].GetComponent(typeof(Airplane))) != null) {
+				if (objectives[index].friendly[i].GetComponent(typeof(Airplane)) != null) {
 					((Airplane)objectives[index].friendly[i].GetComponent(typeof(Airplane))).InitSpec();
 				}
 				objectives[index].friendly[i].gameObject.SetActive(true);
@@ -1868,7 +1868,7 @@ public class GameControl : MonoBehaviour {
 	}
 	
 	public virtual void UpdateTime () {
-		TimeSpan timeSpan = new TimeSpan();
+		TimeSpan timeSpan;
 		long deltaTime = DateTime.UtcNow.Ticks - GameData.gameSave.fuelTime;
 		timeSpan = new TimeSpan(-deltaTime);
 		textTime.text = timeSpan.Hours.ToString("D2")+":"+timeSpan.Minutes.ToString("D2")+":"+timeSpan.Seconds.ToString("D2");
@@ -1965,19 +1965,19 @@ public class GameControl : MonoBehaviour {
 	}
     private void ChangeUI()
     {
-        RectTransform[] tests = dialog.gameObject.transform.GetComponentsInChildren<RectTransform>();
-		for (int i = 0; i < tests.Length; i++) {
-            if (tests[i].gameObject.name == "icon-video")
+        RectTransform[] components = dialog.gameObject.transform.GetComponentsInChildren<RectTransform>();
+		for (int i = 0; i < components.Length; i++) {
+            if (components[i].gameObject.name == "icon-video")
             {
-                tests[i].gameObject.SetActive(false);
+                components[i].gameObject.SetActive(false);
             }
-            if (tests[i].GetComponent<Text>() != null && tests[i].gameObject.name == "Label" && tests[i].GetComponent<Text>().text == "FREE  FUEL")
+            if (components[i].GetComponent<Text>() != null && components[i].gameObject.name == "Label" && components[i].GetComponent<Text>().text == "FREE  FUEL")
             {
-                tests[i].gameObject.SetActive(false);
+                components[i].gameObject.SetActive(false);
             }
-            if (tests[i].gameObject.name == "Button-free")
+            if (components[i].gameObject.name == "Button-free")
             {
-                tests[i].gameObject.SetActive(false);
+                components[i].gameObject.SetActive(false);
             }
 
 
