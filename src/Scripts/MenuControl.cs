@@ -342,7 +342,7 @@ public class MenuControl : MonoBehaviour
 
     public static MenuControl Instance;
 
-    private Button GetButton;//免费领取按钮
+    private Button freeGetButton;//免费领取按钮
 
     public MenuText menuText;               // Menu Text
 
@@ -439,14 +439,14 @@ public class MenuControl : MonoBehaviour
         components[88].transform.GetComponent<Text>().text = "￥60";
         components[94].transform.GetComponent<Text>().text = "￥99";
 
-        GetButton = components[104].gameObject.GetComponent<Button>();
-        GetButton.onClick.AddListener(GetButtonOnClick);  //设置按钮事件
+        freeGetButton = components[104].gameObject.GetComponent<Button>();
+        freeGetButton.onClick.AddListener(FreeGetButtonOnClick);  //设置按钮事件
         
         components[105].transform.GetComponent<Text>().text = "看广告领金币";
         components[106].gameObject.SetActive(false);
         components[113].gameObject.SetActive(false);
     }
-    void GetButtonOnClick()
+    void FreeGetButtonOnClick()
     {
         Debug.Log("免费领取");
         BrarefenSdkManager.instance.ShowRewardVideoAd();
@@ -455,7 +455,7 @@ public class MenuControl : MonoBehaviour
     IEnumerator Timer()
     {
         yield return new WaitForSeconds(60);//广告倒计时
-        GetButton.gameObject.SetActive(true);
+        freeGetButton.gameObject.SetActive(true);
     }
 
     public virtual void Start()
@@ -603,20 +603,17 @@ public class MenuControl : MonoBehaviour
         AudioListener.pause = false;
 
         // menu camera default position
-        int xoffset = 2;
-        Vector3 vector = Orbit.eulerAngles;
-        vector.x = xoffset;
-        Orbit.eulerAngles = vector;
+        Vector3 orbitAngles = Orbit.eulerAngles;
+        orbitAngles.x = 2;
+        Orbit.eulerAngles = orbitAngles;
 
-        int yoffset = 150;
-        Vector3 vector2 = Orbit.eulerAngles;
-        vector2.y = yoffset;
-        Orbit.eulerAngles = vector2;
+        orbitAngles = Orbit.eulerAngles;
+        orbitAngles.y = 150;
+        Orbit.eulerAngles = orbitAngles;
 
-        int zoffset = -30;
-        Vector3 vector3 = camPos.localPosition;
-        vector3.z = zoffset;
-        camPos.localPosition = vector3;
+        Vector3 camLocalPos = camPos.localPosition;
+        camLocalPos.z = -30;
+        camPos.localPosition = camLocalPos;
 
         dir = 1;
 
@@ -711,30 +708,30 @@ public class MenuControl : MonoBehaviour
 
         // update orbit
         float y = Orbit.eulerAngles.y + orbitXY.x;
-        Vector3 vector2 = Orbit.eulerAngles;
-        vector2.y = y;
-        Orbit.eulerAngles = vector2;
+        Vector3 orbitAngles = Orbit.eulerAngles;
+        orbitAngles.y = y;
+        Orbit.eulerAngles = orbitAngles;
 
         // 角度
         float x = Mathf.Clamp(Orbit.eulerAngles.x - orbitXY.y, 0f, 40f);
-        Vector3 vector = Orbit.eulerAngles;
-        vector.x = x;
-        Orbit.eulerAngles = vector;
+        orbitAngles = Orbit.eulerAngles;
+        orbitAngles.x = x;
+        Orbit.eulerAngles = orbitAngles;
 
         // update zoom
         if (player.ThirdCam.z > -24)
         {
             float z = camPos.localPosition.z + (Time.deltaTime * (1.5f * player.ThirdCam.z - camPos.localPosition.z));
-            Vector3 vector5 = camPos.localPosition;
-            vector5.z = z;
-            camPos.localPosition = vector5;
+            Vector3 camLocalPos = camPos.localPosition;
+            camLocalPos.z = z;
+            camPos.localPosition = camLocalPos;
         }
         else
         {
-            float num3 = camPos.localPosition.z + (Time.deltaTime * (-36f - camPos.localPosition.z));
-            Vector3 vector6 = camPos.localPosition;
-            vector6.z = num3;
-            camPos.localPosition = vector6;
+            float z = camPos.localPosition.z + (Time.deltaTime * (-36f - camPos.localPosition.z));
+            Vector3 camLocalPos = camPos.localPosition;
+            camLocalPos.z = z;
+            camPos.localPosition = camLocalPos;
         }
 
         // update transform
@@ -742,10 +739,9 @@ public class MenuControl : MonoBehaviour
         menuCam.LookAt(Orbit);
         if ((menuID != 0) && (menuID != 6))
         {
-            float num5 = menuCam.eulerAngles.x + 1.5f;
-            Vector3 vector7 = menuCam.eulerAngles;
-            vector7.x = num5;
-            menuCam.eulerAngles = vector7;
+            Vector3 camAngles = menuCam.eulerAngles;
+            camAngles.x = menuCam.eulerAngles.x + 1.5f;
+            menuCam.eulerAngles = camAngles;
         }
 
         // update numbers
@@ -790,9 +786,9 @@ public class MenuControl : MonoBehaviour
         else if (menuID == 6)
         {
             // credit
-            Vector3 vector8 = textCredit.transform.localPosition;
-            vector8.y += Time.deltaTime * 60f;
-            textCredit.transform.localPosition = vector8;
+            Vector3 creditPos = textCredit.transform.localPosition;
+            creditPos.y += Time.deltaTime * 60f;
+            textCredit.transform.localPosition = creditPos;
             if (textCredit.color.a < 0.78f)
             {
                 Color c = textCredit.color;
@@ -899,7 +895,7 @@ public class MenuControl : MonoBehaviour
             if (fadeDir == 1 && fadeCount == 60)
             {
                 // display random image
-                ((RawImage)splashImage.GetComponent(typeof(RawImage))).texture = splashPics[(int)(GameData.gameSave.missionStarts % splashPics.Length)];
+                ((RawImage)splashImage.GetComponent(typeof(RawImage))).texture = splashPics[GameData.gameSave.missionStarts % splashPics.Length];
                 splashImage.gameObject.SetActive(true);
                 // change tip
                 textTips.text = menuText.tips[tips_i];
@@ -919,7 +915,7 @@ public class MenuControl : MonoBehaviour
     // update time
     public virtual void UpdateTime()
     {
-        TimeSpan t = new TimeSpan();
+        TimeSpan t;
 
         // update next fuel
         long nextticks = DateTime.UtcNow.Ticks - GameData.gameSave.fuelTime;
@@ -948,16 +944,16 @@ public class MenuControl : MonoBehaviour
         }
 
         // update end finish
-        for (long b = 0; b < GameData.planeData.Length; b++)
+        for (int b = 0; b < GameData.planeData.Length; b++)
         {
             // finish plane (2: finishing)
-            if (GameData.gameSave.planeSave[(int)b].state == 2)
+            if (GameData.gameSave.planeSave[b].state == 2)
             {
-                if (GameData.gameSave.planeSave[(int)b].finishTime < DateTime.UtcNow.Ticks)
+                if (GameData.gameSave.planeSave[b].finishTime < DateTime.UtcNow.Ticks)
                 {
                     // 1: available
-                    GameData.gameSave.planeSave[(int)b].state = 1;
-                    GameData.gameSave.planeSave[(int)b].finishTime = 0;
+                    GameData.gameSave.planeSave[b].state = 1;
+                    GameData.gameSave.planeSave[b].finishTime = 0;
                     // refresh hanger
                     if (menuID == 11 || menuID == 21 || menuID == 31 || menuID == 4)
                     {
@@ -1015,7 +1011,7 @@ public class MenuControl : MonoBehaviour
                     // update finish time label
                     if (b == planeID)
                     {
-                        t = new TimeSpan(GameData.gameSave.planeSave[(int)b].finishTime - DateTime.UtcNow.Ticks);
+                        t = new TimeSpan(GameData.gameSave.planeSave[b].finishTime - DateTime.UtcNow.Ticks);
                         long hours = (long)t.TotalHours;
                         textFinishTime.text = menuText.tarrDynamic[16] + hours.ToString("D2") + ":" + t.Minutes.ToString("D2") + ":" + t.Seconds.ToString("D2");
                         // update current finish button diamond
@@ -1026,18 +1022,18 @@ public class MenuControl : MonoBehaviour
                 }
             }
             // end plane upgrading
-            for (long c = 0; c < GameData.gameSave.planeSave[(int)b].upgradeState.Length; c++)
+            for (int c = 0; c < GameData.gameSave.planeSave[b].upgradeState.Length; c++)
             {
                 // 2: upgrading
-                if (GameData.gameSave.planeSave[(int)b].upgradeState[(int)c] == 2)
+                if (GameData.gameSave.planeSave[b].upgradeState[c] == 2)
                 {
                     // update upgrade data for finished and available
-                    if (GameData.gameSave.planeSave[(int)b].upgradeTime[(int)c] < DateTime.UtcNow.Ticks)
+                    if (GameData.gameSave.planeSave[b].upgradeTime[c] < DateTime.UtcNow.Ticks)
                     {
                         // 0: available
-                        GameData.gameSave.planeSave[(int)b].upgradeState[(int)c] = 0;
-                        GameData.gameSave.planeSave[(int)b].upgradeStage[(int)c]++;
-                        GameData.gameSave.planeSave[(int)b].upgradeTime[(int)c] = 0;
+                        GameData.gameSave.planeSave[b].upgradeState[c] = 0;
+                        GameData.gameSave.planeSave[b].upgradeStage[c]++;
+                        GameData.gameSave.planeSave[b].upgradeTime[c] = 0;
                         // update specs for completed and available
                         if (b == planeID)
                         {
@@ -1051,13 +1047,13 @@ public class MenuControl : MonoBehaviour
                         // update upgrade finish time label
                         if (b == planeID)
                         {
-                            t = new TimeSpan(GameData.gameSave.planeSave[(int)b].upgradeTime[(int)c] - DateTime.UtcNow.Ticks);
+                            t = new TimeSpan(GameData.gameSave.planeSave[b].upgradeTime[c] - DateTime.UtcNow.Ticks);
                             long hours = (long)t.TotalHours;
-                            this.textUTime[(int)c].text = menuText.tarrDynamic[18] + hours.ToString("D2") + ":" + t.Minutes.ToString("D2") + ":" + t.Seconds.ToString("D2");
+                            this.textUTime[c].text = menuText.tarrDynamic[18] + hours.ToString("D2") + ":" + t.Minutes.ToString("D2") + ":" + t.Seconds.ToString("D2");
                             // update current finish button diamond
-                            this.finishUD[(int)c] = (long)(2 * Mathf.Pow((float)t.TotalMinutes, 0.33f));
-                            if (finishUD[(int)c] < 1) finishUD[(int)c] = 1;
-                            this.textUFPrice[(int)c].text = finishUD[(int)c].ToString("#,##0");
+                            this.finishUD[c] = (long)(2 * Mathf.Pow((float)t.TotalMinutes, 0.33f));
+                            if (finishUD[c] < 1) finishUD[c] = 1;
+                            this.textUFPrice[c].text = finishUD[c].ToString("#,##0");
                         }
                     }
                 }
@@ -1070,7 +1066,7 @@ public class MenuControl : MonoBehaviour
         if (funds != GameData.gameSave.funds)
         {
             funds = (long)(funds + 0.05f * (GameData.gameSave.funds - funds));
-            if (Mathf.Abs((float)(GameData.gameSave.funds - funds)) < 20f) funds = (long)GameData.gameSave.funds;
+            if (Mathf.Abs((float)(GameData.gameSave.funds - funds)) < 20f) funds = GameData.gameSave.funds;
             textFund.text = funds.ToString("#,##0");
             if (isFundPlay == false)
             {
@@ -1186,7 +1182,7 @@ public class MenuControl : MonoBehaviour
     {
        
         Vector3 offset;
-        int  c = 0;
+        int  stagesDone = 0;
 
         this.planeID = pID;
 
@@ -1215,11 +1211,10 @@ public class MenuControl : MonoBehaviour
         // specs
         for (int d = 0; d < 4; d++)
         {
-            float temp = GameData.gameSave.planeSave[pID].upgradeStage[d] * GameData.planeData[pID].plus[d];
-            float num = GameData.planeData[pID].spec[d] + temp;
+            float bonus = GameData.gameSave.planeSave[pID].upgradeStage[d] * GameData.planeData[pID].plus[d];
 
             Vector3 specScale = uiSpec[d].localScale;
-            specScale.x = num;
+            specScale.x = GameData.planeData[pID].spec[d] + bonus;
             uiSpec[d].localScale = specScale;
             planePV[pID] += uiSpec[d].localScale.x;
             Vector3 deltaScale = uiDelta[d].localScale;
@@ -1227,7 +1222,7 @@ public class MenuControl : MonoBehaviour
             uiDelta[d].localScale = deltaScale;
             // stages
             textSpecStages[d].text = GameData.gameSave.planeSave[pID].upgradeStage[d].ToString()  + "<size=30>/ 5</size>";
-            c += GameData.gameSave.planeSave[pID].upgradeStage[d];
+            stagesDone += GameData.gameSave.planeSave[pID].upgradeStage[d];
         }
 
         planePV[pID] *= 25;
@@ -1238,9 +1233,8 @@ public class MenuControl : MonoBehaviour
             // specs
             for (int e = 0; e < 4; e++)
             {
-                float num = GameData.planeData[pID].spec[e];
                 Vector3 specScale = uiSpec[e].localScale;
-                specScale.x = num;
+                specScale.x = GameData.planeData[pID].spec[e];
                 uiSpec[e].localScale = specScale;
                 Vector3 deltaScale = uiDelta[e].localScale;
                 deltaScale.x = 0;
@@ -1289,7 +1283,7 @@ public class MenuControl : MonoBehaviour
             panelTraining.gameObject.SetActive(false);
             panelBuy.gameObject.SetActive(false);
             panelFinish.gameObject.SetActive(false);
-            textUFinished[0].text = c + "/20";
+            textUFinished[0].text = stagesDone + "/20";
             textUFinished[1].text = textUFinished[0].text;
         }
         // locked
@@ -1405,9 +1399,9 @@ public class MenuControl : MonoBehaviour
             dotsScene[i] = (Image)Instantiate(sceneDot);
             dotsScene[i].transform.SetParent(canvasScene, false);
             int xpos = 20 * (i * 2 - 6 + 1);
-            Vector3 vector = dotsScene[i].transform.localPosition;
-            vector.x = xpos;
-            dotsScene[i].transform.localPosition = vector;
+            Vector3 dotPos = dotsScene[i].transform.localPosition;
+            dotPos.x = xpos;
+            dotsScene[i].transform.localPosition = dotPos;
             if (GameData.gameSave.sceneUnlock[i] == 1)
             {
                 imageScene[i].sprite = picsScene[i];
@@ -1566,9 +1560,9 @@ public class MenuControl : MonoBehaviour
             dotsMission[c] = (Image)Instantiate(hangerDot);
             dotsMission[c].transform.SetParent (canvasMission, false);
             int xpos = 20 * (c * 2 - GameData.campaignData[gameMode].missionData.Length + 1);
-            Vector3 vector = dotsMission[c].transform.localPosition;
-            vector.x = xpos;
-            dotsMission[c].transform.localPosition = vector;
+            Vector3 dotPos = dotsMission[c].transform.localPosition;
+            dotPos.x = xpos;
+            dotsMission[c].transform.localPosition = dotPos;
             // set default missionID
             if (missionPassed == 0)
             {
@@ -1586,14 +1580,12 @@ public class MenuControl : MonoBehaviour
         if (missionPassed != 0)
         {
             // prepare for UI elements
-            int yoffset = 60;
-            Vector2 vector2 = rewardHide[0].anchoredPosition;
-            vector2.y = yoffset;
-            rewardHide[0].anchoredPosition = vector2;
-            int num2 = -60;
-            Vector2 vector3 = rewardHide[1].anchoredPosition;
-            vector3.y = num2;
-            rewardHide[1].anchoredPosition = vector3;
+            Vector2 upperPos = rewardHide[0].anchoredPosition;
+            upperPos.y = 60;
+            rewardHide[0].anchoredPosition = upperPos;
+            Vector2 lowerPos = rewardHide[1].anchoredPosition;
+            lowerPos.y = -60;
+            rewardHide[1].anchoredPosition = lowerPos;
             rewardHide[2].gameObject.SetActive(false);
             rewardHide[3].gameObject.SetActive(false);
             imageCompleted.gameObject.SetActive(false);
@@ -1720,26 +1712,22 @@ public class MenuControl : MonoBehaviour
             if (rewardCount > 15)
             {
                 // fold arrows
-                float num = rewardHide[0].anchoredPosition.y + 5f * Time.deltaTime * (0 - rewardHide[0].anchoredPosition.y);
-                Vector2 vector = rewardHide[0].anchoredPosition;
-                vector.y = num;
-                rewardHide[0].anchoredPosition = vector;
-                float num2 = rewardHide[1].anchoredPosition.y + 5f * Time.deltaTime * (0 - rewardHide[1].anchoredPosition.y);
-                Vector2 vector2 = rewardHide[1].anchoredPosition;
-                vector2.y = num2;
-                rewardHide[1].anchoredPosition = vector2;
+                Vector2 upperPos = rewardHide[0].anchoredPosition;
+                upperPos.y = rewardHide[0].anchoredPosition.y + 5f * Time.deltaTime * (0 - rewardHide[0].anchoredPosition.y);
+                rewardHide[0].anchoredPosition = upperPos;
+                Vector2 lowerPos = rewardHide[1].anchoredPosition;
+                lowerPos.y = rewardHide[1].anchoredPosition.y + 5f * Time.deltaTime * (0 - rewardHide[1].anchoredPosition.y);
+                rewardHide[1].anchoredPosition = lowerPos;
             }
             // end
             if (rewardCount > 45)
             {
-                int yoffset = 0;
-                Vector2 vector3 = rewardHide[0].anchoredPosition;
-                vector3.y = yoffset;
-                rewardHide[0].anchoredPosition = vector3;
-                int zoffset = 0;
-                Vector2 vector4 = rewardHide[1].anchoredPosition;
-                vector4.y = zoffset;
-                rewardHide[1].anchoredPosition = vector4;
+                Vector2 upperPos = rewardHide[0].anchoredPosition;
+                upperPos.y = 0;
+                rewardHide[0].anchoredPosition = upperPos;
+                Vector2 lowerPos = rewardHide[1].anchoredPosition;
+                lowerPos.y = 0;
+                rewardHide[1].anchoredPosition = lowerPos;
                 rewardHide[2].gameObject.SetActive(true);
                 rewardHide[3].gameObject.SetActive(true);
                 // state
@@ -1935,7 +1923,6 @@ public class MenuControl : MonoBehaviour
         }
 
         // 恢复旋转
-        Vector3 vector;
         for(int c=0; c<4; c++){
            Vector3 deltaScale = uiDelta[c].localScale;
            deltaScale.x = 0;
@@ -1944,10 +1931,9 @@ public class MenuControl : MonoBehaviour
 
         // move specs to upgrade position
         menuPlane.gameObject.SetActive(true);
-        int yoffset = -215;
-        vector = panelSpec.transform.localPosition;
-        vector.y = yoffset;
-        panelSpec.transform.localPosition = vector;
+        Vector3 panelPos = panelSpec.transform.localPosition;
+        panelPos.y = -215;
+        panelSpec.transform.localPosition = panelPos;
         menuUpgrade.gameObject.SetActive(false);
 
         // change menu
@@ -2032,9 +2018,9 @@ public class MenuControl : MonoBehaviour
                 dots[i] = (Image)Instantiate(hangerDot);
                 dots[i].transform.SetParent(menuPlane, false);
                 int xpos = 20 * (i * 2 - hangerPlanes.Length + 1);
-                Vector3 vector2 = dots[i].transform.localPosition;
-                vector2.x = xpos;
-                dots[i].transform.localPosition = vector2;
+                Vector3 dotPos = dots[i].transform.localPosition;
+                dotPos.x = xpos;
+                dots[i].transform.localPosition = dotPos;
             }
             UpdateHanger();
             buttonLeft.gameObject.SetActive(true);
@@ -2047,25 +2033,21 @@ public class MenuControl : MonoBehaviour
         }
 
         // stop menu animation
-        int xoffset = 5;
-        Vector3 vector3 = Orbit.eulerAngles;
-        vector3.x = xoffset;
-        Orbit.eulerAngles = vector3;
+        Vector3 orbitAngles = Orbit.eulerAngles;
+        orbitAngles.x = 5;
+        Orbit.eulerAngles = orbitAngles;
 
-        int yoffset2 = 150;
-        Vector3 vector4 = Orbit.eulerAngles;
-        vector4.y = yoffset2;
-        Orbit.eulerAngles = vector4;
+        orbitAngles = Orbit.eulerAngles;
+        orbitAngles.y = 150;
+        Orbit.eulerAngles = orbitAngles;
 
-        int zoffset = -30;
-        Vector3 vector5 = camPos.localPosition;
-        vector5.z = zoffset;
-        camPos.localPosition = vector5;
+        Vector3 camLocalPos = camPos.localPosition;
+        camLocalPos.z = -30;
+        camPos.localPosition = camLocalPos;
 
-        int num5 = 2;
-        Vector3 vector6 = Orbit.position;
-        vector6.y = num5;
-        Orbit.position = vector6;
+        Vector3 orbitPos = Orbit.position;
+        orbitPos.y = 2;
+        Orbit.position = orbitPos;
         dir = 0;
     }
     // select texture
@@ -2138,23 +2120,23 @@ public class MenuControl : MonoBehaviour
                 return;
             }
         }
-        int num;
+        int fuelCost;
         if (gameMode < 10)
         {
-            num = GameData.campaignData[gameMode].missionData[missionID[gameMode]].fuel;
+            fuelCost = GameData.campaignData[gameMode].missionData[missionID[gameMode]].fuel;
         }
         else if (gameMode == 20)
         {
-            num = 0;
+            fuelCost = 0;
         }
         else
         {
-            num = 3;
+            fuelCost = 3;
         }
-        if (GameData.gameSave.fuel >= num)
+        if (GameData.gameSave.fuel >= fuelCost)
         {
             PlaySound(0);
-            GameData.gameSave.fuel -= num;
+            GameData.gameSave.fuel -= fuelCost;
 
             PlayerPrefs.SetInt("GameMode", gameMode);
             PlayerPrefs.SetInt("MapID", mapID);
@@ -2193,7 +2175,7 @@ public class MenuControl : MonoBehaviour
             PlaySound(1);
 
             dialogTitle.text = menuText.tarrDynamic[32];
-            dialogDesc.text = menuText.tarrDynamic[33] + num.ToString("#,##0") + menuText.tarrDynamic[34];
+            dialogDesc.text = menuText.tarrDynamic[33] + fuelCost.ToString("#,##0") + menuText.tarrDynamic[34];
             dialog.gameObject.SetActive(true);
             ChangeUI();
             DialogButton(4);
@@ -2287,10 +2269,9 @@ public class MenuControl : MonoBehaviour
 
         menuUpgrade.gameObject.SetActive(true);
 
-        int yoffset = 200;
-        Vector3 vector = panelSpec.transform.localPosition;
-        vector.y = yoffset;
-        panelSpec.transform.localPosition = vector;
+        Vector3 panelPos = panelSpec.transform.localPosition;
+        panelPos.y = 200;
+        panelSpec.transform.localPosition = panelPos;
 
     }
     // buy button
@@ -2408,26 +2389,25 @@ public class MenuControl : MonoBehaviour
     // spec buttons
     public virtual void ButtonSpecs()
     {
-        int planepercent = 0;
+        int stagesDone = 0;
         this.planePV[planeID] = 0f;
         for (int i = 0; i < 4; i++)
         {
             // calculate
             int upgradestage = GameData.gameSave.planeSave[planeID].upgradeStage[i] + 1;
-            float temp = GameData.gameSave.planeSave[planeID].upgradeStage[i] * GameData.planeData[planeID].plus[i];
-            float num = GameData.planeData[planeID].spec[i] + temp;
+            float bonus = GameData.gameSave.planeSave[planeID].upgradeStage[i] * GameData.planeData[planeID].plus[i];
 
             Vector3 specScale = uiSpec[i].localScale;
-            specScale.x = num;
+            specScale.x = GameData.planeData[planeID].spec[i] + bonus;
             uiSpec[i].localScale = specScale;
-            this.planePV[planeID] += GameData.planeData[planeID].spec[i] + temp;
+            this.planePV[planeID] += GameData.planeData[planeID].spec[i] + bonus;
             Vector3 deltaScale = uiDelta[i].localScale;
             deltaScale.x = 0;
             uiDelta[i].localScale = deltaScale;
 
             // stages
             textSpecStages[i].text = GameData.gameSave.planeSave[planeID].upgradeStage[i].ToString() + "<size=30>/ 5</size>";
-            planepercent += GameData.gameSave.planeSave[planeID].upgradeStage[i];
+            stagesDone += GameData.gameSave.planeSave[planeID].upgradeStage[i];
 
             // upgrade buttons
             if (upgradestage <= 5)
@@ -2436,14 +2416,13 @@ public class MenuControl : MonoBehaviour
                 if (GameData.gameSave.planeSave[planeID].upgradeState[i] == 0)
                 {
                     textUTime[i].text = menuText.tarrDynamic[17];
-                    temp = upgradestage * GameData.planeData[planeID].plus[i];
+                    bonus = upgradestage * GameData.planeData[planeID].plus[i];
 
                     // show the +x
                     if (menuID == 12 || menuID == 22 || menuID == 32 || menuID == 42)
                     {
-                        float num2 = GameData.planeData[planeID].spec[i] + temp;
                         Vector3 deltaScale2 = uiDelta[i].localScale;
-                        deltaScale2.x = num2;
+                        deltaScale2.x = GameData.planeData[planeID].spec[i] + bonus;
                         uiDelta[i].localScale = deltaScale2;
                     }
 
@@ -2466,12 +2445,11 @@ public class MenuControl : MonoBehaviour
                 else if (GameData.gameSave.planeSave[planeID].upgradeState[i] == 2)
                 {
                     // show the +x
-                    temp = upgradestage * GameData.planeData[planeID].plus[i];
+                    bonus = upgradestage * GameData.planeData[planeID].plus[i];
                     if (menuID == 12 || menuID == 22 || menuID == 32 || menuID == 42)
                     {
-                        float num3 = GameData.planeData[planeID].spec[i] + temp;
                         Vector3 deltaScale3 = uiDelta[i].localScale;
-                        deltaScale3.x = num3;
+                        deltaScale3.x = GameData.planeData[planeID].spec[i] + bonus;
                         uiDelta[i].localScale = deltaScale3;
                     }
 
@@ -2510,7 +2488,7 @@ public class MenuControl : MonoBehaviour
 
         // update upgrade time
         UpdateTime();
-        textUFinished[0].text = planepercent + "/20";
+        textUFinished[0].text = stagesDone + "/20";
         textUFinished[1].text = textUFinished[0].text;
     }
     // buy a plane upgrade button
@@ -2968,18 +2946,15 @@ public class MenuControl : MonoBehaviour
                 if (menuID != 6) // not from credit
                 {
                     // reset offsets
-                    int xoffset = 2;
-                    Vector3 vector = Orbit.eulerAngles;
-                    vector.x = xoffset;
-                    Orbit.eulerAngles = vector;
-                    int yoffset = 150;
-                    Vector3 vector2 = Orbit.eulerAngles;
-                    vector2.y = yoffset;
-                    Orbit.eulerAngles = vector2;
-                    int zoffset = -30;
-                    Vector3 vector3 = camPos.localPosition;
-                    vector3.z = zoffset;
-                    camPos.localPosition = vector3;
+                    Vector3 orbitAngles = Orbit.eulerAngles;
+                    orbitAngles.x = 2;
+                    Orbit.eulerAngles = orbitAngles;
+                    orbitAngles = Orbit.eulerAngles;
+                    orbitAngles.y = 150;
+                    Orbit.eulerAngles = orbitAngles;
+                    Vector3 camLocalPos = camPos.localPosition;
+                    camLocalPos.z = -30;
+                    camPos.localPosition = camLocalPos;
                     dir = 1;
                     orbitXY = new Vector2(0, 0);
                 }
@@ -3052,7 +3027,6 @@ public class MenuControl : MonoBehaviour
             else if (menuBackID == 11 || menuBackID == 21 || menuBackID == 31 || menuBackID == 4)
             {
                 // restore spec rotation
-                Vector3 vector;
                 for(int c=0; c<4; c++){
                    Vector3 deltaScale = uiDelta[c].localScale;
                    deltaScale.x = 0;
@@ -3065,10 +3039,9 @@ public class MenuControl : MonoBehaviour
                 menuPlane.gameObject.SetActive(true);
                 menuUpgrade.gameObject.SetActive(false);
                 canvasHanger.gameObject.SetActive(true);
-                int yoffset = -215;
-                vector = panelSpec.transform.localPosition;
-                vector.y = yoffset;
-                panelSpec.transform.localPosition = vector;
+                Vector3 panelPos = panelSpec.transform.localPosition;
+                panelPos.y = -215;
+                panelSpec.transform.localPosition = panelPos;
             }
             // campaign upgrade panel
             else if (menuBackID == 12)
@@ -3356,7 +3329,7 @@ public virtual void ToggleRPM(bool isOn)
     public void HideFreeGetButton()
     {
         Debug.Log("隐藏按钮");
-        GetButton.gameObject.SetActive(false);
+        freeGetButton.gameObject.SetActive(false);
         StartCoroutine(Timer());
     }
     private void OnGUI()
