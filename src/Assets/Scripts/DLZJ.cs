@@ -23,7 +23,7 @@ public class JSInterface : MonoBehaviour
     public virtual void Awake(){
 		DontDestroyOnLoad (this.gameObject);
 
-		if (((JSInterface[])FindObjectsOfType (typeof(JSInterface))).Length > 1) {
+		if (FindObjectsOfType (typeof(JSInterface)).Length > 1) {
 			Destroy (this.gameObject);
 			return;
 		}
@@ -288,7 +288,7 @@ public class Mission : MonoBehaviour {
 			Debug.Log ("文本 " + s);
 		}
 		if (texts) {
-			textarr = texts.text.Split ("\n" [0]); 
+			textarr = texts.text.Split ('\n'); 
 			int temp_i = 0;
 			for (int i = 0; i < objectives.Length; i ++) {
 				objectives [i].texts = textarr [temp_i];

@@ -25,13 +25,13 @@ public class GameText : MonoBehaviour {
 		}
 
 		if (txtStatic [lang_i]) {
-			tarrStatic = txtStatic [lang_i].text.Split ("\n" [0]); 
+			tarrStatic = txtStatic [lang_i].text.Split ('\n'); 
 			for (int i = 0; i < uiTexts.Length; i ++) {
 				uiTexts [i].text = tarrStatic [i].Replace ("\\n", "\n");
 			} 
 		} 
 		if (txtDynamic [lang_i]) {
-			tarrDynamic= txtDynamic [lang_i].text.Split ("\n" [0]); 
+			tarrDynamic= txtDynamic [lang_i].text.Split ('\n'); 
 			for (int i = 0; i < tarrDynamic.Length; i ++) {
 				tarrDynamic [i] = tarrDynamic [i].Replace ("\\n", "\n");
 			}

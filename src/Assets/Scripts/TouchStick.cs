@@ -30,17 +30,17 @@ public class TouchStick : MonoBehaviour {
 	
 	// Update is called once per frame
 	public virtual void Update () {
-		bool b = false;
+		bool touched = false;
 		for (i=0;i<Input.touchCount;i++) {
 			if (rect.Contains(Input.GetTouch(i).position)) {
 				joystick = (Input.GetTouch(i).position - center) * 1.1f / width;
 				joystick.x = Mathf.Clamp (joystick.x, -0.41f, 0.41f);
 				joystick.y = Mathf.Clamp (joystick.y, -0.41f, 0.41f);
-				b=true;
+				touched=true;
 				break;
 			}
 		}
-		if (!b) {
+		if (!touched) {
 			joystick *= 0.9f;
 		}
 		Vector3 pos = nub.localPosition;
